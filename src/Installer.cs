@@ -16,12 +16,10 @@ using System.Drawing.Drawing2D;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
-using MobileAssistant.Thrift;
 using Tools;
 using System.Net.Sockets;
 using System.Net;
 using Logger;
-using Logger.log4;
 using System.Threading;
 using Newtonsoft.Json;
 

@@ -12,7 +12,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Tools;
-using Tools.AppInfoUtils;
+using static Tools.AppInfoUtils;
 
 namespace ApkIpaUi
 {
