@@ -82,12 +82,14 @@ namespace ApkIpaUi.Tests
     sealed class Companion
     {
         public Installer Form;
+        public Process Child;
         public UserControl Panel;
         public string PackagePath;
         TcpClient client;
         JsonTextReader reader;
 
-        public static Companion Start(string extension)
+        /// <summary>Starts a window, in this process or as ApkIpaUi.exe, and accepts its connection.</summary>
+        public static Companion Start(string extension, bool child = false)
         {
             var companion = new Companion { PackagePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + extension) };
             File.WriteAllBytes(companion.PackagePath, new byte[5463000]);
@@ -95,29 +97,31 @@ namespace ApkIpaUi.Tests
             listener.Start();
             try
             {
-                companion.Form = Ui.Run(() =>
+                if (child) companion.Child = Program.Start("ApkIpaUi.exe", "\"" + companion.PackagePath + "\"");
+                else companion.Form = Ui.Run(() =>
                 {
                     var form = new Installer(companion.PackagePath);
                     form.Show();
                     return form;
                 });
                 Task<TcpClient> accept = listener.AcceptTcpClientAsync();
-                Assert.True(accept.Wait(TimeSpan.FromSeconds(10)), "The installer did not connect");
+                Assert.True(accept.Wait(TimeSpan.FromSeconds(20)), "The installer did not connect");
                 companion.client = accept.Result;
+                companion.client.ReceiveTimeout = 20000;
             }
             finally
             {
                 listener.Stop();
             }
             companion.reader = new JsonTextReader(new StreamReader(companion.client.GetStream(), Encoding.UTF8)) { SupportMultipleContent = true };
-            companion.Panel = Ui.Field<UserControl>(companion.Form, extension == ".apk" ? "apkPanel1" : "ipaPanel1");
+            if (!child) companion.Panel = Ui.Field<UserControl>(companion.Form, extension == ".apk" ? "apkPanel1" : "ipaPanel1");
             return companion;
         }
 
         /// <summary>Starts a window and answers its connect request.</summary>
-        public static Companion Connected(string extension)
+        public static Companion Connected(string extension, bool child = false)
         {
-            var companion = Start(extension);
+            var companion = Start(extension, child);
             companion.Expect("connect");
             companion.Send("connect", "success");
             Assert.Equal(companion.PackagePath, (string)companion.Expect("getApkOrIpaInfo")["path"]);

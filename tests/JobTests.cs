@@ -178,6 +178,28 @@ namespace ApkIpaUi.Tests
         }
 
         [Fact]
+        public void ClosePictureSendsDisconnectAndEndsTheProgram()
+        {
+            // The window is centred, so ApkIpaUi.exe puts its close picture where this one is.
+            var inProcess = Companion.Connected(".apk");
+            Point close = Ui.Run(() =>
+            {
+                var picture = Ui.Field<PictureBox>(inProcess.Form, "m_picClose");
+                return picture.PointToScreen(new Point(picture.Width / 2, picture.Height / 2));
+            });
+            inProcess.Close();
+
+            var companion = Companion.Connected(".apk", true);
+            using (Process child = companion.Child)
+            using (Process click = Process.Start("xdotool", "mousemove " + close.X + " " + close.Y + " click 1"))
+            {
+                Assert.True(click.WaitForExit(10000));
+                Assert.Equal("server", (string)companion.Expect("disconnect"));
+                Assert.True(child.WaitForExit(10000), "ApkIpaUi.exe did not end");
+            }
+        }
+
+        [Fact]
         public void ErrorReplyIsWrittenToTheLog()
         {
             var companion = Connected();
