@@ -68,6 +68,8 @@ watch (void *arg)
 		    || !XGetWindowAttributes (own, client, &attributes))
 			continue;
 		usleep (300000);
+		if (XCheckTypedWindowEvent (own, whole, DestroyNotify, &event))
+			break;
 		memset (&event, 0, sizeof (event));
 		event.type = Expose;
 		event.xexpose.display = own;
