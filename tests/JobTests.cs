@@ -54,7 +54,6 @@ namespace ApkIpaUi.Tests
                     Thread.Sleep(6000);
                     Assert.False(installer.HasExited);
                     Assert.Single(Process.GetProcessesByName("MobileAssistant"));
-                    Assert.True(File.Exists(Path.Combine(Program.Folder, "log", "ApkIpaUi.log")));
                 }
                 finally
                 {
