@@ -94,7 +94,6 @@ namespace ApkIpaUi
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.AutoSize = true;
             this.ClientSize = new System.Drawing.Size(429, 285);
             this.Controls.Add(this.ipaPanel1);
             this.Controls.Add(this.apkPanel1);

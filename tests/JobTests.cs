@@ -25,6 +25,13 @@ namespace ApkIpaUi.Tests
             var ipa = Companion.Start(".IPA");
             Assert.True(Ui.Run(() => apk.Panel.Visible && !Ui.Field<Control>(apk.Form, "ipaPanel1").Visible));
             Assert.True(Ui.Run(() => ipa.Panel.Visible && !Ui.Field<Control>(ipa.Form, "apkPanel1").Visible));
+            foreach (Companion shown in new[] { apk, ipa })
+            {
+                // The shown panel fills the client area below the top bar.
+                int top = Ui.Run(() => Ui.Field<Panel>(shown.Form, "m_pnlTop").Height);
+                Assert.Equal(Ui.Run(() => new Rectangle(0, top, shown.Form.ClientSize.Width, shown.Form.ClientSize.Height - top)),
+                    Ui.Run(() => shown.Panel.Bounds));
+            }
             apk.Close();
             ipa.Close();
 
