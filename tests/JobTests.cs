@@ -28,9 +28,13 @@ namespace ApkIpaUi.Tests
             foreach (Companion shown in new[] { apk, ipa })
             {
                 // The shown panel fills the client area below the top bar.
-                int top = Ui.Run(() => Ui.Field<Panel>(shown.Form, "m_pnlTop").Height);
-                Assert.Equal(Ui.Run(() => new Rectangle(0, top, shown.Form.ClientSize.Width, shown.Form.ClientSize.Height - top)),
-                    Ui.Run(() => shown.Panel.Bounds));
+                var (fill, bounds) = Ui.Run(() =>
+                {
+                    int top = Ui.Field<Panel>(shown.Form, "m_pnlTop").Height;
+                    Size client = shown.Form.ClientSize;
+                    return (new Rectangle(0, top, client.Width, client.Height - top), shown.Panel.Bounds);
+                });
+                Assert.Equal(fill, bounds);
             }
             apk.Close();
             ipa.Close();
