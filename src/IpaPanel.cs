@@ -66,7 +66,7 @@ namespace ApkIpaUi
                 FileInfo fileInfo = new FileInfo(ipaInfo.ApkOrIpaPath);
                 this.m_lblSize.Text = CommonHelper.formatSize(fileInfo.Length.ToString());
                 this.m_lblSystemRequirements.Text = ipaInfo.AppSystemRequirements;
-                if (mMobileConnection)
+                if (!mMobileConnection)
                 {
                     m_lblMessage.Text = WELCOME;
                 }
@@ -124,7 +124,7 @@ namespace ApkIpaUi
             {
                 mMobileConnection = false;
                 btnInstallEnable();
-                if (m_lblMessage.Tag != null)
+                if (m_btnInstall.Tag != null)
                 {
                     m_lblMessage.Text = WELCOME;
                 }

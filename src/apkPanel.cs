@@ -128,7 +128,7 @@ namespace ApkIpaUi
                                 }
                                 pTemp++;
                             }
-                            if (mMobileConnection)
+                            if (!mMobileConnection)
                             {
                                 m_lblMessage.Text = WELCOME;
                             }
@@ -203,7 +203,7 @@ namespace ApkIpaUi
                 {
                     mMobileConnection = false;
                     btnInstallEnable();
-                    if (m_lblMessage.Tag != null)
+                    if (m_btnInstall.Tag != null)
                     {
                         m_lblMessage.Text = WELCOME;
                     }

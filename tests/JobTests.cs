@@ -108,6 +108,8 @@ namespace ApkIpaUi.Tests
             Assert.Equal("1.2.3", Ui.Text(companion.Panel, "m_lblVersion"));
             Assert.Equal("5.21MB", Ui.Text(companion.Panel, "m_lblSize"));
             Assert.Equal("Android 5.0+", Ui.Text(companion.Panel, "m_lblSystemRequirements"));
+            // No phone has been reported, so the panel asks for one.
+            Assert.Equal("请先插上您的手机", Ui.Text(companion.Panel, "m_lblMessage"));
             companion.Close();
         }
 
@@ -144,6 +146,7 @@ namespace ApkIpaUi.Tests
             Assert.Equal("手机已经连接好。", Ui.Text(companion.Panel, "m_lblMessage"));
             companion.Phone("android", "remove");
             Ui.WaitFor(() => !button.Enabled, "the install button to be disabled");
+            Assert.Equal("请先插上您的手机", Ui.Text(companion.Panel, "m_lblMessage"));
             companion.Close();
         }
 
