@@ -801,7 +801,7 @@ namespace ApkIpaUi
                 String jsonApkInfo = JsonConvert.SerializeObject(appInfo);
                 string json =
                     String.Format("[{{success:'true',{0}:{1}}}]",
-                                    "getApkOrIpaIco", jsonApkInfo.Replace("\\","\\\\"));
+                                    "getApkOrIpaIco", jsonApkInfo);
                 SendInstallerMessage(json);
             }
             catch (Exception ex)
@@ -818,11 +818,10 @@ namespace ApkIpaUi
             try
             {
                 String jsonApkInfo = JsonConvert.SerializeObject(appInfo);
-                // Same framing and backslash doubling as the icon request, with installApkOrIpa as
-                // the command key.
+                // Same framing as the icon request, with installApkOrIpa as the command key.
                 string json =
                     String.Format("[{{success:'true',{0}:{1}}}]",
-                                    "installApkOrIpa", jsonApkInfo.Replace("\\", "\\\\"));
+                                    "installApkOrIpa", jsonApkInfo);
                 SendInstallerMessage(json);
             }
             catch (Exception ex)

@@ -156,12 +156,14 @@ namespace ApkIpaUi.Tests
             Send("mobileConnentStatus", new { mobileInfo = new { mobileType = kind, status } });
         }
 
+        public const string Name = "Demo \"HD\"";
+
         public void Info()
         {
             Send("getApkOrIpaInfo", new
             {
                 ApkOrIpaPath = PackagePath,
-                AppName = "Demo",
+                AppName = Name,
                 AppVersion = "1.2.3",
                 AppSystemRequirements = "Android 5.0+",
                 AppPermissions = new[] { "INTERNET", "CAMERA" }

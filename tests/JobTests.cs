@@ -103,8 +103,10 @@ namespace ApkIpaUi.Tests
         {
             var companion = Companion.Connected(".apk");
             companion.Info();
-            Assert.Equal(companion.PackagePath, (string)companion.Expect("getApkOrIpaIco")["ApkOrIpaPath"]);
-            Assert.Equal("Demo", Ui.Text(companion.Panel, "m_lblAppName"));
+            var icon = companion.Expect("getApkOrIpaIco");
+            Assert.Equal(companion.PackagePath, (string)icon["ApkOrIpaPath"]);
+            Assert.Equal(Companion.Name, (string)icon["AppName"]);
+            Assert.Equal(Companion.Name, Ui.Text(companion.Panel, "m_lblAppName"));
             Assert.Equal("1.2.3", Ui.Text(companion.Panel, "m_lblVersion"));
             Assert.Equal("5.21MB", Ui.Text(companion.Panel, "m_lblSize"));
             Assert.Equal("Android 5.0+", Ui.Text(companion.Panel, "m_lblSystemRequirements"));
