@@ -2,10 +2,10 @@
  * Runs the install window. It picks the APK or IPA panel from the package path's extension. On a
  * pool thread it keeps trying to open a loopback TCP connection to the companion application,
  * launching the companion or moving to the next port when attempts keep failing. Once connected, a
- * reader thread decodes each received chunk as a one-element JSON array and routes it by command
- * key to a callback that updates the visible panel. All requests go out over the socket held in
- * mTcpClient. The connect reply triggers the package-info and current-phone requests, and the info
- * reply triggers the icon request and enables installing.
+ * reader thread takes each whole one-element JSON array from the received text and routes it by
+ * command key to a callback that updates the visible panel. All requests go out over the socket
+ * held in mTcpClient. The connect reply triggers the package-info and current-phone requests, and
+ * the info reply triggers the icon request and enables installing.
  */
 using System;
 using System.Collections.Generic;
@@ -256,8 +256,9 @@ namespace ApkIpaUi
         /// </summary>
         private void ConnectInstallerChannel()
         {
-            // The inner loop ends on a read error or when the peer closes. The outer loop then
-            // rechecks Connected, which reflects the state after the last socket operation.
+            // The inner loop ends on a read error, and the outer loop then rechecks Connected,
+            // which reflects the state after the last socket operation. When the peer closes, the
+            // reader returns, since Connected stays true after a zero-byte read.
             while (mTcpClient.Connected)
             {
                 NetworkStream networkStream = mTcpClient.GetStream();
@@ -265,6 +266,12 @@ namespace ApkIpaUi
                 // One buffer is reused for every read of this connection.
                 Byte[] bytesData = new byte[4096];
                 int readByteCount;
+                // Messages carry no delimiter, so reads are gathered here and each whole JSON array
+                // is taken off the front, however the reads split or join the messages. The
+                // decoder keeps a character that is split between reads.
+                Decoder utf8 = new UTF8Encoding().GetDecoder();
+                StringBuilder pending = new StringBuilder();
+                char[] chars = new char[4096];
 
                 while (true)
                 {
@@ -283,20 +290,33 @@ namespace ApkIpaUi
                     if (readByteCount == 0)
                     {
                         // A zero-byte read means the companion closed its side.
-                        break;
+                        return;
                     }
 
                     //消息接收处理
-                    UTF8Encoding utf8 = new UTF8Encoding();
-                    // Each chunk is decoded and handled as one whole message, so every message
-                    // must arrive within a single read of at most 4096 bytes.
-                    String strData = utf8.GetString(bytesData, 0, readByteCount);
-                    if (!String.IsNullOrEmpty(strData))
+                    pending.Append(chars, 0, utf8.GetChars(bytesData, 0, readByteCount, chars, 0));
+                    int depth = 0, start = 0;
+                    char quote = '\0';
+                    for (int i = 0; i < pending.Length; i++)
                     {
-                        // Runs on the reader thread, so callbacks that touch labels marshal
-                        // through Invoke.
-                        this.ReceiveInstallerMessage(strData, mTcpClient);
+                        char c = pending[i];
+                        if (quote != '\0')
+                        {
+                            if (c == '\\') i++;
+                            else if (c == quote) quote = '\0';
+                        }
+                        else if (c == '"' || c == '\'') quote = c;
+                        else if (c == '[' || c == '{') depth++;
+                        else if ((c == ']' || c == '}') && --depth == 0)
+                        {
+                            String strData = pending.ToString(start, i + 1 - start);
+                            start = i + 1;
+                            // Runs on the reader thread, so callbacks that touch labels marshal
+                            // through Invoke.
+                            this.ReceiveInstallerMessage(strData, mTcpClient);
+                        }
                     }
+                    pending.Remove(0, start);
                 }
             }
         }

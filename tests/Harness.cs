@@ -139,16 +139,27 @@ namespace ApkIpaUi.Tests
             return message[command];
         }
 
-        /// <summary>
-        /// Sends one message; the installer reads each as one whole array, so the next one waits.
-        /// </summary>
         public void Send(string command, object payload, string success = "true")
+        {
+            Write(Encoding.UTF8.GetBytes(Message(command, payload, success)));
+        }
+
+        public static string Message(string command, object payload, string success = "true")
         {
             var message = new JObject { ["success"] = success };
             if (command != null) message[command] = JToken.FromObject(payload);
-            byte[] bytes = Encoding.UTF8.GetBytes(new JArray(message).ToString(Formatting.None));
+            return new JArray(message).ToString(Formatting.None);
+        }
+
+        public void Write(byte[] bytes)
+        {
             client.GetStream().Write(bytes, 0, bytes.Length);
-            Thread.Sleep(200);
+        }
+
+        /// <summary>Closes the companion's side of the connection, as the companion does on exit.</summary>
+        public void Hangup()
+        {
+            client.Client.Shutdown(SocketShutdown.Send);
         }
 
         public void Phone(string kind, string status)

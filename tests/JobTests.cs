@@ -99,6 +99,39 @@ namespace ApkIpaUi.Tests
         }
 
         [Fact]
+        public void ConnectionTakesRepliesHoweverTheReadsCutThemAndRestsWhenTheCompanionHangsUp()
+        {
+            var companion = Companion.Start(".apk", true);
+            using (Process child = companion.Child)
+            {
+                try
+                {
+                    companion.Expect("connect");
+                    // Two replies in one stream, cut inside a character of the second.
+                    string info = Companion.Message("getApkOrIpaInfo", new { ApkOrIpaPath = companion.PackagePath, AppName = "演示", AppPermissions = new string[0] });
+                    byte[] bytes = Encoding.UTF8.GetBytes(Companion.Message("connect", "success") + info);
+                    int cut = Array.FindIndex(bytes, b => b >= 0x80) + 1;
+                    companion.Write(bytes.Take(cut).ToArray());
+                    Thread.Sleep(500);
+                    companion.Write(bytes.Skip(cut).ToArray());
+                    companion.Expect("getApkOrIpaInfo");
+                    companion.Expect("getCurrentMobile");
+                    Assert.Equal("演示", (string)companion.Expect("getApkOrIpaIco")["AppName"]);
+
+                    companion.Hangup();
+                    Thread.Sleep(500);
+                    double used = ProcessorSeconds(child);
+                    Thread.Sleep(2000);
+                    Assert.True(ProcessorSeconds(child) - used < 1, "ApkIpaUi.exe keeps reading a closed connection");
+                }
+                finally
+                {
+                    if (!child.HasExited) child.Kill();
+                }
+            }
+        }
+
+        [Fact]
         public void PackageInfoFillsThePanelAndAsksForTheIcon()
         {
             var companion = Companion.Connected(".apk");
@@ -297,6 +330,13 @@ namespace ApkIpaUi.Tests
             companion.Info();
             companion.Expect("getApkOrIpaIco");
             return companion;
+        }
+
+        /// <summary>User and system time from /proc, as Mono reports none for a started child.</summary>
+        static double ProcessorSeconds(Process process)
+        {
+            string[] fields = File.ReadAllText("/proc/" + process.Id + "/stat").Split(')')[1].Split(' ');
+            return (long.Parse(fields[12]) + long.Parse(fields[13])) / 100.0;
         }
 
         static string ReadShared(string path)

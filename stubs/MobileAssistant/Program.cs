@@ -279,10 +279,6 @@ namespace MobileAssistant
                 Write(new JObject { ["success"] = "true", [command] = payload });
             }
 
-            /// <summary>
-            /// The installer reads each message as one whole array per read, so messages go out
-            /// one at a time with a pause between them.
-            /// </summary>
             void Write(JObject message)
             {
                 byte[] bytes = Encoding.UTF8.GetBytes(new JArray(message).ToString(Newtonsoft.Json.Formatting.None));
@@ -295,7 +291,6 @@ namespace MobileAssistant
                     catch (Exception)
                     {
                     }
-                    Thread.Sleep(150);
                 }
             }
         }
