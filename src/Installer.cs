@@ -127,6 +127,17 @@ namespace ApkIpaUi
                 {
                     try
                     {
+                        if (count >= 15)
+                        {
+                            // The port advances once 15 attempts have passed, whether or not the
+                            // companion process is found running or could be started.
+                            mPort += 1;
+                            if (mPort > 65432 + 10)
+                            {
+                                // Ends the process after the eleventh port has also failed.
+                                Environment.Exit(0);
+                            }
+                        }
                         //开启蜂助手
                         Process[] processes = Process.GetProcessesByName("MobileAssistant");
                         if (processes == null || processes.Length == 0)
@@ -135,17 +146,6 @@ namespace ApkIpaUi
                             // program's own base directory. It is started on each failed pass
                             // while no such process is found.
                             Process.Start(AppDomain.CurrentDomain.BaseDirectory + "MobileAssistant.exe");
-                        }
-                        else if (count >= 15)
-                        {
-                            // The port only advances once 15 attempts have passed and the
-                            // companion process is found running.
-                            mPort += 1;
-                            if (mPort > 65432 + 10)
-                            {
-                                // Ends the process after the eleventh port has also failed.
-                                Environment.Exit(0);
-                            }
                         }
                     }
                     catch (Exception)
@@ -225,8 +225,8 @@ namespace ApkIpaUi
             bool success = false;
             try
             {
-                // A fresh client is made for every attempt, so a failed attempt never leaves a
-                // half-used socket in the field.
+                // A fresh client is made for every attempt, and a failed attempt's client is
+                // closed in the catch below.
                 mTcpClient = new TcpClient();
                 IPEndPoint ied = new IPEndPoint(IPAddress.Parse("127.0.0.1"), mPort);
                 // Throws when nothing listens on the port. The catch below turns that into a false
@@ -246,6 +246,7 @@ namespace ApkIpaUi
             }
             catch
             {
+                mTcpClient.Close();
                 success = false;
             }
             return success;
