@@ -120,12 +120,14 @@ namespace ApkIpaUi
             get
             {
                 Icon trayIco = null;
-                Stream streamIcon = ResourcesFromAssembly.GetResourceStream("16x16.ico");
-                if (streamIcon != null)
+                using (Stream streamIcon = ResourcesFromAssembly.GetResourceStream("16x16.ico"))
                 {
-                    // The Icon constructor picks the image closest to the requested size from the
-                    // icon file. The stream is left open here.
-                    trayIco = new Icon(streamIcon, new Size(16, 16));
+                    if (streamIcon != null)
+                    {
+                        // The Icon constructor picks the image closest to the requested size from
+                        // the icon file, and reads the whole stream, which is closed here.
+                        trayIco = new Icon(streamIcon, new Size(16, 16));
+                    }
                 }
                 return trayIco;
             }
@@ -156,10 +158,12 @@ namespace ApkIpaUi
             get
             {
                 Icon taskbarIco = null;
-                Stream streamIcon = ResourcesFromAssembly.GetResourceStream("32x32.ico");
-                if (streamIcon != null)
+                using (Stream streamIcon = ResourcesFromAssembly.GetResourceStream("32x32.ico"))
                 {
-                    taskbarIco = new Icon(streamIcon, new Size(32, 32));
+                    if (streamIcon != null)
+                    {
+                        taskbarIco = new Icon(streamIcon, new Size(32, 32));
+                    }
                 }
                 return taskbarIco;
             }
@@ -271,8 +275,12 @@ namespace ApkIpaUi
             {
                 if (stream != null)
                 {
-                    // Null is returned when the stream is null.
-                    myText = new Bitmap(stream);
+                    // Null is returned when the stream is null. The copy needs no stream once
+                    // the stream is disposed.
+                    using (Bitmap source = new Bitmap(stream))
+                    {
+                        myText = new Bitmap(source);
+                    }
                 }
             }
             return myText;
