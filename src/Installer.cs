@@ -269,10 +269,11 @@ namespace ApkIpaUi
                 int readByteCount;
                 // Messages carry no delimiter, so reads are gathered here and each whole JSON array
                 // is taken off the front, however the reads split or join the messages. The
-                // decoder keeps a character that is split between reads.
+                // decoder keeps a character that is split between reads, so a full read can give
+                // one character more than it has bytes.
                 Decoder utf8 = new UTF8Encoding().GetDecoder();
                 StringBuilder pending = new StringBuilder();
-                char[] chars = new char[4096];
+                char[] chars = new char[new UTF8Encoding().GetMaxCharCount(bytesData.Length)];
 
                 while (true)
                 {

@@ -119,7 +119,7 @@ namespace MobileAssistant
                 StringBuilder pending = new StringBuilder();
                 byte[] buffer = new byte[4096];
                 Decoder decoder = Encoding.UTF8.GetDecoder();
-                char[] chars = new char[4096];
+                char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
                 int read;
                 try
                 {
