@@ -204,14 +204,15 @@ namespace ApkIpaUi.Tests
                 if (attempt == 0)
                 {
                     companion.Send("installApkOrIpa", new { success = "false", error = "手机空间不足" });
-                    Ui.WaitFor(() => Ui.Field<Label>(companion.Panel, "m_lblMessage").Text == "安装失败。手机空间不足", "the failure");
-                    Assert.True(Ui.Run(() => button.Enabled && button.Text == "安装" && !bar.Visible));
+                    // InstallFilish sets the text and then, in a second Invoke, the button and bar.
+                    Ui.WaitFor(() => Ui.Field<Label>(companion.Panel, "m_lblMessage").Text == "安装失败。手机空间不足"
+                        && button.Enabled && button.Text == "安装" && !bar.Visible, "the failure");
                 }
                 else
                 {
                     companion.Send("installApkOrIpa", new { success = "true" });
-                    Ui.WaitFor(() => Ui.Field<Label>(companion.Panel, "m_lblMessage").Text == "安装成功。", "the success");
-                    Assert.True(Ui.Run(() => button.Enabled && button.Text == "关闭"));
+                    Ui.WaitFor(() => Ui.Field<Label>(companion.Panel, "m_lblMessage").Text == "安装成功。"
+                        && button.Enabled && button.Text == "关闭", "the success");
                 }
             }
             companion.Close();
