@@ -3,6 +3,7 @@
  * reflection on the designer's private controls.
  */
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -87,6 +88,11 @@ namespace ApkIpaUi.Tests
         public string PackagePath;
         TcpClient client;
         JsonTextReader reader;
+        /// <summary>
+        /// Every connection stays open and reachable until the test domain unloads: a window's
+        /// reader that ended on a collected connection made Mono's unload of the domain hang.
+        /// </summary>
+        static readonly List<TcpClient> clients = new List<TcpClient>();
 
         /// <summary>Starts a window, in this process or as ApkIpaUi.exe, and accepts its connection.</summary>
         public static Companion Start(string extension, bool child = false)
@@ -107,6 +113,7 @@ namespace ApkIpaUi.Tests
                 Task<TcpClient> accept = listener.AcceptTcpClientAsync();
                 Assert.True(accept.Wait(TimeSpan.FromSeconds(20)), "The installer did not connect");
                 companion.client = accept.Result;
+                clients.Add(companion.client);
                 companion.client.ReceiveTimeout = 20000;
             }
             finally
