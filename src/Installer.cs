@@ -161,7 +161,7 @@ namespace ApkIpaUi
                 }
 
                 //发送连接服务器消息
-                ConncetServer();
+                ConnectServer();
 
             });
         }
@@ -343,7 +343,7 @@ namespace ApkIpaUi
                     if (dicJson.ContainsKey("connect"))
                     {
                         //通道连接成功-后续操作
-                        this.ConncetServer_callback(dicJson["connect"].ToString());
+                        this.ConnectServer_callback(dicJson["connect"].ToString());
                     }
                     else if (dicJson.ContainsKey("getCurrentMobile"))
                     {
@@ -353,7 +353,7 @@ namespace ApkIpaUi
                     else if (dicJson.ContainsKey("mobileConnentStatus"))
                     {
                         //手机连接状态通知
-                        this.MobileConnentStatus_receive(dicJson["mobileConnentStatus"].ToString());
+                        this.MobileConnectStatus_receive(dicJson["mobileConnentStatus"].ToString());
                     }
                     else if (dicJson.ContainsKey("getApkOrIpaInfo"))
                     {
@@ -392,7 +392,7 @@ namespace ApkIpaUi
         /// <summary>
         /// 连接PC端服务器
         /// </summary>
-        bool ConncetServer_callback(String message)
+        bool ConnectServer_callback(String message)
         {
             bool success = false;
             // Only the exact text "success" starts the session. Package info is requested before
@@ -421,26 +421,26 @@ namespace ApkIpaUi
             bool success = false;
 
             //获取蜂助手处于连接状态手机
-            success = this.SetConnentStatus(message);
+            success = this.SetConnectStatus(message);
             return success;
         }
 
         /// <summary>
         ///  手机连接状态通知
         /// </summary>
-        bool MobileConnentStatus_receive(String message)
+        bool MobileConnectStatus_receive(String message)
         {
             bool success = false;
 
             //手机连接状态通知
-            success = this.SetConnentStatus(message);
+            success = this.SetConnectStatus(message);
             return success;
         }
 
         /// <summary>
         /// 设置手机连接状态
         /// </summary>
-        bool SetConnentStatus(string message)
+        bool SetConnectStatus(string message)
         {
             bool success = false;
 
@@ -642,11 +642,11 @@ namespace ApkIpaUi
 
             if (mInstallType == InstallType.Apk)
             {
-                this.apkPanel1.InstallFilish(success, errorMessage);
+                this.apkPanel1.InstallFinish(success, errorMessage);
             }
             else if (mInstallType == InstallType.Ipa)
             {
-                this.ipaPanel1.InstallFilish(success, errorMessage);
+                this.ipaPanel1.InstallFinish(success, errorMessage);
             }
         }
 
@@ -751,7 +751,7 @@ namespace ApkIpaUi
         /// <summary>
         /// 连接PC服务器
         /// </summary>
-        private void ConncetServer()
+        private void ConnectServer()
         {
             try
             {

@@ -4,7 +4,7 @@
  * ShowIco, SetThemeColor, the connect and disconnect methods and the install callbacks, and each
  * marshals its UI work with Invoke. The app info kept in the button's Tag and the connection flag
  * together decide, in btnInstallEnable, whether the button is live. A click hands that Tag to
- * mInstallApkOrIpa. InstallProgress and InstallFilish then report back, and after success the
+ * mInstallApkOrIpa. InstallProgress and InstallFinish then report back, and after success the
  * button's caption makes the next click call mCloseMainForm.
  */
 using System;
@@ -160,7 +160,7 @@ namespace ApkIpaUi
                 this.m_lblMessage.Text = "请稍等，正在解释应用信息。";
                 return;
             }
-            // The button is disabled before the delegate runs, so only InstallFilish can re-enable
+            // The button is disabled before the delegate runs, so only InstallFinish can re-enable
             // it and a second click cannot start another install.
             if (mInstallApkOrIpa != null)
             {
@@ -176,7 +176,7 @@ namespace ApkIpaUi
         /// the user can retry, and in both cases the last Invoke hides the bar and enables the
         /// button.
         /// </summary>
-        public void InstallFilish(bool result, string error)
+        public void InstallFinish(bool result, string error)
         {
             if (result)
             {
@@ -215,7 +215,7 @@ namespace ApkIpaUi
         public void InstallProgress(int progress)
         {
             // Values such as -1 or 101 are ignored. The first value in range reveals the bar that
-            // Load and InstallFilish hide.
+            // Load and InstallFinish hide.
             if (progress >= 0 && progress <= 100)
             {
                 this.Invoke(new Action(() =>

@@ -4,7 +4,7 @@
  * ApkIpaInstaller_Connect or ApkIpaInstaller_Disconnect to set the connection flag. Both paths end
  * in btnInstallEnable, which enables the button only when the info is loaded and a phone is
  * connected. A click raises mInstallApkOrIpa, and the host reports back through InstallWaiting,
- * InstallProgress and InstallFilish. Every update is marshalled with Invoke so worker threads can
+ * InstallProgress and InstallFinish. Every update is marshalled with Invoke so worker threads can
  * call these methods, and after a success the next click raises mCloseMainForm.
  */
 using System;
@@ -235,7 +235,7 @@ namespace ApkIpaUi
         /// <summary>
         /// The caption decides the action. A null Tag means ShowApkInfo has not run yet. The button
         /// is disabled before the callback so a second click cannot start a second install;
-        /// InstallFilish re-enables it.
+        /// InstallFinish re-enables it.
         /// </summary>
         private void m_btnInstall_Click(object sender, EventArgs e)
         {
@@ -268,7 +268,7 @@ namespace ApkIpaUi
         /// success the caption becomes close and the button stays grey but enabled. On failure the
         /// caption is unchanged and the theme colour returns, so the user can retry.
         /// </summary>
-        public void InstallFilish(bool result, String error)
+        public void InstallFinish(bool result, String error)
         {
             if (result)
             {

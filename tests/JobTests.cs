@@ -204,7 +204,7 @@ namespace ApkIpaUi.Tests
                 if (attempt == 0)
                 {
                     companion.Send("installApkOrIpa", new { success = "false", error = "手机空间不足" });
-                    // InstallFilish sets the text and then, in a second Invoke, the button and bar.
+                    // InstallFinish sets the text and then, in a second Invoke, the button and bar.
                     Ui.WaitFor(() => Ui.Field<Label>(companion.Panel, "m_lblMessage").Text == "安装失败。手机空间不足"
                         && button.Enabled && button.Text == "安装" && !bar.Visible, "the failure");
                 }
