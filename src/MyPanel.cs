@@ -48,21 +48,21 @@ namespace ApkIpaUi
             SetStyle(ControlStyles.ResizeRedraw, true);
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
 
-            this.Paint += PanelEx_Paint;
+            this.Paint += MyPanel_Paint;
         }
 
-        private void PanelEx_Paint(object sender, PaintEventArgs e)
+        private void MyPanel_Paint(object sender, PaintEventArgs e)
         {
             if (this.BorderStyle == System.Windows.Forms.BorderStyle.FixedSingle)
             {
                 // The window DC covers the non-client area, so the rectangle from 0,0 at full
                 // Width and Height lies over the system border. The Graphics is disposed before
                 // the DC is released.
-                IntPtr hwnd = GetWindowDC(this.Handle);
-                Graphics g = Graphics.FromHdc(hwnd);
+                IntPtr hdc = GetWindowDC(this.Handle);
+                Graphics g = Graphics.FromHdc(hdc);
                 ControlPaint.DrawBorder(g, new Rectangle(0, 0, Width, Height), _borderColor, _borderWidth, ButtonBorderStyle.Solid, _borderColor, _borderWidth, ButtonBorderStyle.Solid, _borderColor, _borderWidth, ButtonBorderStyle.Solid, _borderColor, _borderWidth, ButtonBorderStyle.Solid);
                 g.Dispose();
-                ReleaseDC(this.Handle, hwnd);
+                ReleaseDC(this.Handle, hdc);
             }
         }
     }

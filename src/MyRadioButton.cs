@@ -12,10 +12,10 @@ namespace ApkIpaUi
     {
         public MyRadioButton()
         {
-            this.Paint += new PaintEventHandler(radioButton1_Paint);
+            this.Paint += new PaintEventHandler(MyRadioButton_Paint);
         }
 
-        private void radioButton1_Paint(object sender, PaintEventArgs e)
+        private void MyRadioButton_Paint(object sender, PaintEventArgs e)
         {
             RadioButton rd = (RadioButton)sender;
             Graphics g = e.Graphics;
@@ -24,9 +24,9 @@ namespace ApkIpaUi
             Rectangle rect = new Rectangle(0, 0, 14, 14);
 
             g.SmoothingMode = SmoothingMode.AntiAlias;
-            using (SolidBrush b0 = new SolidBrush(Color.White))
+            using (SolidBrush brush = new SolidBrush(Color.White))
             {
-                g.FillEllipse(b0, rect);
+                g.FillEllipse(brush, rect);
             }
 
             if (rd.Checked)
@@ -38,10 +38,10 @@ namespace ApkIpaUi
                 g.FillEllipse(Brushes.LimeGreen, rect);
                 rect.Inflate(4, 4);
             }
-            Color m1 = Color.FromArgb(176, 176, 176);
-            using (Pen p1 = new Pen(m1))
+            Color outlineColor = Color.FromArgb(176, 176, 176);
+            using (Pen pen = new Pen(outlineColor))
             {
-                g.DrawEllipse(p1, rect);
+                g.DrawEllipse(pen, rect);
             }
         }
     }

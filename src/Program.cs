@@ -15,10 +15,10 @@ namespace ApkIpaUi
         [STAThread]
         static void Main(string[] args)
         {
-            string argMsg = string.Empty;
+            string apkOrIpaPath = string.Empty;
             if (args != null && args.Length == 1)
             {
-                argMsg = args[0];
+                apkOrIpaPath = args[0];
             }
             else
             {
@@ -27,7 +27,7 @@ namespace ApkIpaUi
             }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new Installer(argMsg));
+            Application.Run(new Installer(apkOrIpaPath));
         }
     }
 }

@@ -270,7 +270,7 @@ namespace ApkIpaUi
 
         public static Bitmap GetResourceBitmap(string resFilePath)
         {
-            Bitmap myText = null;
+            Bitmap myBitmap = null;
             using (Stream stream = GetResourceStream(resFilePath))
             {
                 if (stream != null)
@@ -279,11 +279,11 @@ namespace ApkIpaUi
                     // the stream is disposed.
                     using (Bitmap source = new Bitmap(stream))
                     {
-                        myText = new Bitmap(source);
+                        myBitmap = new Bitmap(source);
                     }
                 }
             }
-            return myText;
+            return myBitmap;
         }
     }
 }

@@ -114,7 +114,7 @@ namespace ApkIpaUi
                             var fi = new FileInfo(apkInfo.ApkOrIpaPath);
                             m_lblSize.Text = String.Format("{0}", CommonHelper.formatSize(fi.Length.ToString()));
                             m_lblSystemRequirements.Text = String.Format("{0}", apkInfo.AppSystemRequirements);
-                            int pTemp = 0;
+                            int index = 0;
                             msbPermissionsLatter = new StringBuilder();
                             mPermissionsMore = new StringBuilder();
                             // Example: with 8 permissions, all 8 go into mPermissionsMore, while
@@ -122,11 +122,11 @@ namespace ApkIpaUi
                             foreach (string p in apkInfo.AppPermissions)
                             {
                                 mPermissionsMore.AppendLine(p);
-                                if (pTemp < 5)
+                                if (index < 5)
                                 {
                                     msbPermissionsLatter.AppendLine(p);
                                 }
-                                pTemp++;
+                                index++;
                             }
                             if (!mMobileConnection)
                             {
