@@ -209,7 +209,7 @@ namespace ApkIpaUi
                 // Keeps the cursor at the offset taken on MouseDown. For example, offset (20,10)
                 // with the cursor at (500,300) moves the form to (480,290).
                 Point mouseSet = Control.MousePosition;
-                System.Threading.Thread.Sleep(100);
+                Thread.Sleep(100);
                 this.Location = new Point(mouseSet.X - formPoint.X, mouseSet.Y - formPoint.Y);
             }
         }
@@ -228,7 +228,7 @@ namespace ApkIpaUi
                 // A fresh client is made for every attempt, and a failed attempt's client is
                 // closed in the catch below.
                 mTcpClient = new TcpClient();
-                IPEndPoint ied = new IPEndPoint(IPAddress.Parse("127.0.0.1"), mPort);
+                IPEndPoint ied = new IPEndPoint(IPAddress.Loopback, mPort);
                 // Throws when nothing listens on the port. The catch below turns that into a false
                 // result for the retry loop.
                 mTcpClient.Connect(ied);
@@ -281,7 +281,7 @@ namespace ApkIpaUi
                     try
                     {
                         // Blocks until data arrives or the connection ends.
-                        readByteCount = networkStream.Read(bytesData, 0, 4096);
+                        readByteCount = networkStream.Read(bytesData, 0, bytesData.Length);
                     }
                     catch
                     {
@@ -418,11 +418,8 @@ namespace ApkIpaUi
         /// </summary>
         bool GetCurrentMobile_callback(String message)
         {
-            bool success = false;
-
             //获取蜂助手处于连接状态手机
-            success = this.SetConnectStatus(message);
-            return success;
+            return this.SetConnectStatus(message);
         }
 
         /// <summary>
@@ -430,11 +427,8 @@ namespace ApkIpaUi
         /// </summary>
         bool MobileConnectStatus_receive(String message)
         {
-            bool success = false;
-
             //手机连接状态通知
-            success = this.SetConnectStatus(message);
-            return success;
+            return this.SetConnectStatus(message);
         }
 
         /// <summary>
@@ -446,17 +440,14 @@ namespace ApkIpaUi
 
             try
             {
-                Dictionary<String, Object> jsonDic;
                 // Expects an object with a mobileInfo member, whose fields are re-read as a string
                 // dictionary. Messages without mobileType and status change nothing.
-                jsonDic = JsonConvert.DeserializeObject<Dictionary<String, Object>>(
-                message);
+                Dictionary<String, Object> jsonDic = JsonConvert.DeserializeObject<Dictionary<String, Object>>(message);
                 if (jsonDic.ContainsKey("mobileInfo"))
                 {
-                    Dictionary<String, String> dic;
                     // The mobileInfo object's JSON text is parsed again, so each of its values
                     // must convert to a string.
-                    dic = JsonConvert.DeserializeObject<Dictionary<String, String>>(
+                    Dictionary<String, String> dic = JsonConvert.DeserializeObject<Dictionary<String, String>>(
                         jsonDic["mobileInfo"].ToString());
                     if (dic.ContainsKey("mobileType") && dic.ContainsKey("status"))
                     {
@@ -538,10 +529,9 @@ namespace ApkIpaUi
                 //先获取Apk或Ipa信息，然后异步获取Icon信息
                 try
                 {
-                    AppInfoUtils.ApkOrIpaInfo appInfo = null;
-                    // The same JSON text is parsed again as the package-info type, so the reply's
+                                        // The same JSON text is parsed again as the package-info type, so the reply's
                     // fields map straight onto it.
-                    appInfo = JsonConvert.DeserializeObject<AppInfoUtils.ApkOrIpaInfo>(json);
+                    AppInfoUtils.ApkOrIpaInfo appInfo = JsonConvert.DeserializeObject<AppInfoUtils.ApkOrIpaInfo>(json);
 
                     if (appInfo != null)
                     {
@@ -598,8 +588,7 @@ namespace ApkIpaUi
             bool success = false;
             try
             {
-                AppInfoUtils.ApkOrIpaInfo appInfo = null;
-                appInfo = JsonConvert.DeserializeObject<AppInfoUtils.ApkOrIpaInfo>(json);
+                                AppInfoUtils.ApkOrIpaInfo appInfo = JsonConvert.DeserializeObject<AppInfoUtils.ApkOrIpaInfo>(json);
                 // Kept on the form as well as shown in the panel.
                 mCurrentAppIcon = appInfo.AppIcon;
 

@@ -39,7 +39,7 @@ namespace ApkIpaUi
             // m_pnlContent
             // 
             this.m_pnlContent.BackColor = System.Drawing.Color.White;
-            this.m_pnlContent.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(110)))), ((int)(((byte)(193)))), ((int)(((byte)(18)))));
+            this.m_pnlContent.BorderColor = System.Drawing.Color.FromArgb(110, 193, 18);
             this.m_pnlContent.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.m_pnlContent.BorderWidth = 1;
             this.m_pnlContent.Controls.Add(this.m_pnlContentTop);
@@ -150,7 +150,7 @@ namespace ApkIpaUi
             // 
             // m_btnInstall
             // 
-            this.m_btnInstall.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(110)))), ((int)(((byte)(193)))), ((int)(((byte)(18)))));
+            this.m_btnInstall.BackColor = System.Drawing.Color.FromArgb(110, 193, 18);
             this.m_btnInstall.Cursor = System.Windows.Forms.Cursors.Hand;
             this.m_btnInstall.FlatAppearance.BorderSize = 0;
             this.m_btnInstall.FlatStyle = System.Windows.Forms.FlatStyle.Flat;

@@ -105,10 +105,8 @@ namespace ApkIpaUi
         {
             get
             {
-                Image leadingLogo = null;
                 // Null when the DLL or image is missing.
-                leadingLogo = ResourcesFromAssembly.GetResourceBitmap("LoadingLogo.png");
-                return leadingLogo;
+                return ResourcesFromAssembly.GetResourceBitmap("LoadingLogo.png");
             }
         }
 
@@ -197,8 +195,7 @@ namespace ApkIpaUi
                 // leaves it empty, so every later property access tries again.
                 if (mConfigInfoDic == null || mConfigInfoDic.Count == 0)
                 {
-                    string versionConfig = string.Empty;
-                    versionConfig = ResourcesFromAssembly.GetResourceText("VersionConfig.txt");
+                    string versionConfig = ResourcesFromAssembly.GetResourceText("VersionConfig.txt");
                     if (!string.IsNullOrEmpty(versionConfig))
                     {
                         // Valid JSON replaces the whole dictionary. A parse error goes to the

@@ -110,10 +110,10 @@ namespace ApkIpaUi
             Parent.Invoke(new MethodInvoker(delegate
             {
                             m_lblAppName.Text = apkInfo.AppName;
-                            m_lblVersion.Text = String.Format("{0}", apkInfo.AppVersion);
+                            m_lblVersion.Text = apkInfo.AppVersion;
                             var fi = new FileInfo(apkInfo.ApkOrIpaPath);
-                            m_lblSize.Text = String.Format("{0}", CommonHelper.formatSize(fi.Length.ToString()));
-                            m_lblSystemRequirements.Text = String.Format("{0}", apkInfo.AppSystemRequirements);
+                            m_lblSize.Text = CommonHelper.formatSize(fi.Length.ToString());
+                            m_lblSystemRequirements.Text = apkInfo.AppSystemRequirements;
                             int index = 0;
                             msbPermissionsLatter = new StringBuilder();
                             mPermissionsMore = new StringBuilder();
