@@ -529,7 +529,7 @@ namespace ApkIpaUi
                 //先获取Apk或Ipa信息，然后异步获取Icon信息
                 try
                 {
-                                        // The same JSON text is parsed again as the package-info type, so the reply's
+                    // The same JSON text is parsed again as the package-info type, so the reply's
                     // fields map straight onto it.
                     AppInfoUtils.ApkOrIpaInfo appInfo = JsonConvert.DeserializeObject<AppInfoUtils.ApkOrIpaInfo>(json);
 
@@ -588,7 +588,7 @@ namespace ApkIpaUi
             bool success = false;
             try
             {
-                                AppInfoUtils.ApkOrIpaInfo appInfo = JsonConvert.DeserializeObject<AppInfoUtils.ApkOrIpaInfo>(json);
+                AppInfoUtils.ApkOrIpaInfo appInfo = JsonConvert.DeserializeObject<AppInfoUtils.ApkOrIpaInfo>(json);
                 // Kept on the form as well as shown in the panel.
                 mCurrentAppIcon = appInfo.AppIcon;
 
