@@ -271,9 +271,9 @@ namespace ApkIpaUi
                 // is taken off the front, however the reads split or join the messages. The
                 // decoder keeps a character that is split between reads, so a full read can give
                 // one character more than it has bytes.
-                Decoder utf8 = new UTF8Encoding().GetDecoder();
+                Decoder utf8 = Encoding.UTF8.GetDecoder();
                 StringBuilder pending = new StringBuilder();
-                char[] chars = new char[new UTF8Encoding().GetMaxCharCount(bytesData.Length)];
+                char[] chars = new char[Encoding.UTF8.GetMaxCharCount(bytesData.Length)];
 
                 while (true)
                 {
